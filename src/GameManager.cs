@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
         sharksMixed = 0;
         // Defaults to 1 when the key is absent, so the rating prompt is shown until something
         // stores a different value.
-        showRateus = PlayerPrefs.GetInt("ShowRatesUs", 1);
+        showRateus = PlayerPrefs.GetInt("showRateUs", 1);
     }
 
     // Update is called once per frame
