@@ -191,6 +191,10 @@ public class BoxMovement : MonoBehaviour
             go.transform.parent = Initialization.instance.oceanLevel2.transform;
         }
 
+        // Destroy takes effect at the end of the frame: leaving the ocean now keeps this crate out
+        // of the save.
+        this.transform.parent = null;
+
         //Saving Ocean Objects
         SavedDataManagement.instance.SaveOceanObjects();
         SavedDataManagement.instance.SavePlayerData();

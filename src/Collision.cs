@@ -148,6 +148,10 @@ public class Collision : MonoBehaviour
         allowNext = true;
         allowMutation = false;
 
+        // Destroy takes effect at the end of the frame: leaving the ocean now keeps this shark out
+        // of the save.
+        this.transform.parent = null;
+
         //Saving Ocean Objects
         SavedDataManagement.instance.SaveOceanObjects();
         SavedDataManagement.instance.SavePlayerData();
