@@ -33,9 +33,10 @@ public static class SharkScene
         diamonds = Make("Diamonds").AddComponent<Text>();
         GameObject sharkMerge = Make("Shark Merge", active: false);
 
-        // Both oceans sit where the crates' drop area falls inside the scripts' clamp bounds.
+        // Both oceans sit where BoxMovement's clamp bounds (local x -4.45..0.2, y -8..0.32) come within
+        // its landing distance, 0.2, of every drop point (x -2.5..2.5, y -4..3.5), so every crate lands.
         GameObject ocean1 = Make("Ocean 1"), ocean2 = Make("Ocean 2");
-        ocean1.transform.position = ocean2.transform.position = new Vector3(2.25f, 3.6f, 0);
+        ocean1.transform.position = ocean2.transform.position = new Vector3(2.125f, 3.6f, 0);
         GameObject newSharkWindow = Make("New Shark Window");
         Make("Title", newSharkWindow);
         Make("Congratulations", newSharkWindow);

@@ -30,7 +30,7 @@ namespace UnityEngine
     {
         public static int touchCount => Host.touch.HasValue ? 1 : 0;
 
-        public static Touch GetTouch(int index) => index < touchCount ? Host.touch.Value : throw new ArgumentException("Index out of bounds.");
+        public static Touch GetTouch(int index) => Host.touch.Value;
 
         public static bool GetKeyDown(KeyCode key) => Host.keyDown == key;
     }
