@@ -88,7 +88,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         /// <summary>An enabled collider of an active object that holds the point, or null.</summary>
-        public static Collider2D OverlapPoint(Vector2 point) => Host.objects.Where(o => o.activeInHierarchy)
-            .SelectMany(o => o.components.OfType<Collider2D>()).FirstOrDefault(c => c.enabled && c.Contains(point));
+        public static Collider2D OverlapPoint(Vector2 point) => Host.Colliders(Host.objects).FirstOrDefault(c => c.Contains(point));
     }
 }

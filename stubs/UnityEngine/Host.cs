@@ -60,7 +60,7 @@ namespace UnityEngine
 
         static void Wake(GameObject gameObject, bool again)
         {
-            foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToArray())
+            foreach (MonoBehaviour behaviour in Behaviours(gameObject))
             {
                 if (behaviour.awoken && !again)
                     continue;
@@ -116,11 +116,17 @@ namespace UnityEngine
             keyDown = null;
         }
 
+        static MonoBehaviour[] Behaviours(GameObject gameObject) => gameObject.components.OfType<MonoBehaviour>().ToArray();
+
+        /// <summary>Enabled colliders of objects active in the hierarchy.</summary>
+        internal static IEnumerable<Collider2D> Colliders(IEnumerable<GameObject> scene) =>
+            scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled);
+
         /// <summary>Enabled behaviours of objects active in the hierarchy, checked as each is reached.</summary>
         static IEnumerable<MonoBehaviour> Running(GameObject[] scene)
         {
             foreach (GameObject gameObject in scene)
-                foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToArray())
+                foreach (MonoBehaviour behaviour in Behaviours(gameObject))
                     if (behaviour != null && behaviour.enabled && gameObject.activeInHierarchy)
                         yield return behaviour;
         }
@@ -131,8 +137,7 @@ namespace UnityEngine
         /// </summary>
         static void SendTriggers(GameObject[] scene)
         {
-            Collider2D[] colliders = scene.Where(o => o.activeInHierarchy)
-                .SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToArray();
+            Collider2D[] colliders = Colliders(scene).ToArray();
             var current = new HashSet<(Collider2D, Collider2D)>();
 
             for (int i = 0; i < colliders.Length; i++)
@@ -146,9 +151,9 @@ namespace UnityEngine
             foreach ((Collider2D a, Collider2D b) in current)
             {
                 string message = overlaps.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
-                foreach (MonoBehaviour behaviour in a.gameObject.components.OfType<MonoBehaviour>().ToArray())
+                foreach (MonoBehaviour behaviour in Behaviours(a.gameObject))
                     Send(behaviour, message, b);
-                foreach (MonoBehaviour behaviour in b.gameObject.components.OfType<MonoBehaviour>().ToArray())
+                foreach (MonoBehaviour behaviour in Behaviours(b.gameObject))
                     Send(behaviour, message, a);
             }
             overlaps = current;
