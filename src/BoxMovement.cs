@@ -27,6 +27,7 @@ public class BoxMovement : MonoBehaviour
     float touchTime = 0;
     float deltaX, deltaY;
     bool isSelected;
+    bool isBreaking;
     bool movementIsAllowed=false;
     public bool animate = false;
     bool moveUp, moveDown;
@@ -69,8 +70,8 @@ public class BoxMovement : MonoBehaviour
     void CheckTouchMovement()
     {
         // External trigger for breaking the crate: it does the same work as a quick tap, then
-        // resets the flag so the break is started only once.
-        if (isExploded)
+        // resets the flag. A crate already breaking is not broken again.
+        if (isExploded && !isBreaking)
         {
             StartCoroutine(SpawnSharkAtposition());
             // Frees a slot in the shared crate count now, although the crate object itself is
@@ -118,12 +119,17 @@ public class BoxMovement : MonoBehaviour
                     }
                     break;
 
+                case TouchPhase.Canceled:
+                    // A canceled touch lets go of the crate as a release does, but never taps it.
+                    isSelected = false;
+                    goto case TouchPhase.Ended;
+
                 case TouchPhase.Ended:
                     movementIsAllowed = false;
 
                     // A release within 0.3 seconds of accumulated drag time on this crate counts
-                    // as a tap and breaks it open.
-                    if (touchTime < 0.3f && isSelected)
+                    // as a tap and breaks it open, unless it is breaking already.
+                    if (touchTime < 0.3f && isSelected && !isBreaking)
                     {
                         StartCoroutine(SpawnSharkAtposition());
                         SpawnSharkBox.noOfBoxesSpawned--;
@@ -172,6 +178,7 @@ public class BoxMovement : MonoBehaviour
 
     IEnumerator SpawnSharkAtposition()
     {
+        isBreaking = true;
         // The 0.4 second wait lets the break animation and sound play before the crate is
         // replaced.
         yield return new WaitForSeconds(0.4f);

@@ -78,8 +78,8 @@ public class Collision : MonoBehaviour
     private void OnTriggerStay2D(Collider2D collision)
     {
         // allowNext is cleared and the collider disabled first, so later trigger callbacks cannot
-        // start a second merge.
-        if (this.GetComponent<Movement>().isSelected && allowMutation && allowNext)
+        // start a second merge. Only the shark still touched is merged with.
+        if (this.GetComponent<Movement>().isSelected && allowMutation && allowNext && collision.gameObject == sharkToUse)
         {
             allowNext = false;
             this.GetComponent<Collider2D>().enabled = false;

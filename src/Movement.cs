@@ -84,6 +84,7 @@ public class Movement : MonoBehaviour
                     }
                     break;
 
+                case TouchPhase.Canceled:
                 case TouchPhase.Ended:
                     movementIsAllowed = false;
                     // Clearing isSelected on release stops any merge checks for this shark until

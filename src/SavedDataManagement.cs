@@ -113,9 +113,17 @@ public class SavedDataManagement : MonoBehaviour
     void Start()
     {
         // A missing file is treated as a fresh start, and the defaults already in place stay.
+        // A file that can't be read is logged and skipped, so the rest of the game still loads.
         if (File.Exists(Application.persistentDataPath + fileName_OceanObjects))
         {
-            LoadOceanObjects();
+            try
+            {
+                LoadOceanObjects();
+            }
+            catch (Exception e)
+            {
+                Debug.Log(e);
+            }
         }
         else
         {
@@ -124,7 +132,14 @@ public class SavedDataManagement : MonoBehaviour
 
         if (File.Exists(Application.persistentDataPath + fileName_PlayerData))
         {
-            LoadPlayerData();
+            try
+            {
+                LoadPlayerData();
+            }
+            catch (Exception e)
+            {
+                Debug.Log(e);
+            }
         }
         else
         {
@@ -220,7 +235,7 @@ public class SavedDataManagement : MonoBehaviour
         BinaryFormatter bf = new BinaryFormatter();
         // The binder is set before Deserialize so that only the allowed types are bound.
         bf.Binder = new SavedDataBinder();
-        FileStream file = File.Open(Application.persistentDataPath + fileName_OceanObjects, FileMode.Open);
+        using FileStream file = File.Open(Application.persistentDataPath + fileName_OceanObjects, FileMode.Open);
 
         OceanObjects oceanObjects = (OceanObjects)bf.Deserialize(file);
         file.Close();
@@ -277,7 +292,7 @@ public class SavedDataManagement : MonoBehaviour
     {
         BinaryFormatter bf = new BinaryFormatter();
         bf.Binder = new SavedDataBinder();
-        FileStream file = File.Open(Application.persistentDataPath + fileName_PlayerData, FileMode.Open);
+        using FileStream file = File.Open(Application.persistentDataPath + fileName_PlayerData, FileMode.Open);
 
         PlayerData playerData = (PlayerData)bf.Deserialize(file);
         file.Close();

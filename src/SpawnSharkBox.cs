@@ -40,7 +40,7 @@ public class SpawnSharkBox : MonoBehaviour
     void Update()
     {
         // The spawn flag keeps at most one timed drop pending. The coroutine sets it back once its
-        // crate is placed.
+        // crate is placed, or once it finds the cap reached.
         if (noOfBoxesSpawned < GameManager.maxNoOfBoxes && spawn)
         {
             StartCoroutine(SpawnBoxAtPosition());
@@ -58,6 +58,12 @@ public class SpawnSharkBox : MonoBehaviour
     IEnumerator SpawnBoxAtPosition()
     {
         yield return new WaitForSeconds(spawnTime);
+        // SpawnNumberOfBoxes may have filled the cap during the wait.
+        if (noOfBoxesSpawned >= GameManager.maxNoOfBoxes)
+        {
+            spawn = true;
+            yield break;
+        }
         GenerateSpawnDestination();
         GameObject boxSpawned = Instantiate(box, new Vector2(spawnDestination.x, 6.0f), transform.rotation);
 

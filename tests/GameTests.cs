@@ -89,10 +89,13 @@ public class GameTests : IDisposable
     {
         Vector3 at = LandedCrate().transform.position;
 
+        // A second tap while the crate breaks does not break it again.
+        Play.Tap(at.x, at.y);
         Play.Tap(at.x, at.y);
         Play.Wait(0.5f);
 
         Assert.Empty(InOcean(Ocean1, "Box"));
+        Assert.Equal(0, SpawnSharkBox.noOfBoxesSpawned);
         GameObject shark = InOcean(Ocean1, "Shark").Single();
         Assert.Equal(1, shark.GetComponent<PropertyOfShark>().level);
         // Movement's bounds in x (local -4.25..0) are narrower than the crate's.
@@ -205,6 +208,11 @@ public class GameTests : IDisposable
         using (FileStream file = File.Create(Application.persistentDataPath + "/oceanData1.dat"))
             new BinaryFormatter().Serialize(file, new System.Collections.Generic.List<string> { "not ocean data" });
         Assert.Throws<SerializationException>(() => SavedDataManagement.instance.LoadOceanObjects());
+
+        // A start on that file still loads the player's data and leaves the loading window.
+        Restart();
+        Assert.False(Initialization.instance.loadingWindow.activeSelf);
+        Assert.Equal(3, GameManager.totalDiamonds);
     }
 
     [Fact]
@@ -300,6 +308,14 @@ public class GameTests : IDisposable
         Play.Drag(0, 0, 1.2f, 0);
         Play.Wait(0.5f);
         Assert.Equal(2, InOcean(Ocean2, "Shark").Length);
+
+        // A shark dragged past the corner of one of its level, on to a shark of another, merges with neither.
+        Spawn(4, 2, -4);
+        Spawn(4, -1.2f, -0.6f);
+        Spawn(5, -2, 3.5f);
+        Play.Drag(2, -4, -2, 3.5f);
+        Play.Wait(0.5f);
+        Assert.Equal(5, InOcean(Ocean2, "Shark").Length);
     }
 
     [Fact]

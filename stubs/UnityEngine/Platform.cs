@@ -13,6 +13,7 @@ namespace UnityEngine
         Moved,
         Stationary,
         Ended,
+        Canceled,
     }
 
     public enum KeyCode
